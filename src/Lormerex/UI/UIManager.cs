@@ -1,0 +1,156 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Lormerex.UI
+{
+    [Serializable]
+    public class GuiView
+    {
+        public void applyStyle(UIStyle newStyle)
+        {
+        }
+
+        public void applyLocalisation()
+        {
+        }
+
+        public void setVisible(bool visible)
+        {
+            // nothing special
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setText(Text _texComponent, string text)
+        {
+            if (_texComponent != null)
+            {
+                _texComponent.text = text;
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setText(Button _component, string text)
+        {
+            if (_component != null)
+            {
+                // Only the button is null-checked; it must have a Text on itself or on a child.
+                _component.GetComponentInChildren<Text>().text = text;
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setActive(GameObject _component, bool _value)
+        {
+            if (_component != null)
+            {
+                _component.SetActive(_value);
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setActive(Button _component, bool _value)
+        {
+            if (_component != null)
+            {
+                _component.gameObject.SetActive(_value);
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setActive(Image _component, bool _value)
+        {
+            if (_component != null)
+            {
+                _component.gameObject.SetActive(_value);
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setActive(Text _component, bool _value)
+        {
+            if (_component != null)
+            {
+                _component.gameObject.SetActive(_value);
+            }
+        }
+
+        //-------------------------------------------------------------------//
+        public static void setActive(InputField _component, bool _value)
+        {
+            if (_component != null)
+            {
+                _component.gameObject.SetActive(_value);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Wraps a Unity slider plus an optional percent label; Serializable so both can be set in the
+    /// inspector.
+    /// </summary>
+    [Serializable]
+    public class Slider : GuiView
+    {
+        public UnityEngine.UI.Slider slider_value;
+        public Text tex_value;
+        public delegate void OnValueChanged(float value);
+
+        public OnValueChanged onValueChanged;
+
+        /// <summary>
+        /// True while Value writes to the Unity slider, whose change event would otherwise re-enter
+        /// guiValueChanged.
+        /// </summary>
+        private bool isRefreshingUI = false;
+
+        public void registerCallback()
+        {
+            if (slider_value != null)
+            {
+                // Each call adds another listener, so calling it twice forwards every change
+                // twice.
+                slider_value.onValueChanged.AddListener((x) => guiValueChanged(x));
+            }
+        }
+
+        private void guiValueChanged(float val)
+        {
+            if (isRefreshingUI)
+            {
+                return; // pass it if we set the gui value
+            }
+
+            // The owner's callback runs before the label update below.
+            if (onValueChanged != null)
+            {
+                onValueChanged(val);
+            }
+
+            // Keeps the percent label in step with the drag; the flag stops this write from firing
+            // the callback again.
+            Value = val;
+        }
+
+        public float Value
+        {
+            get
+            {
+                // slider_value must be assigned; unlike the label, it is not null-checked.
+                return slider_value.value;
+            }
+
+            set
+            {
+                isRefreshingUI = true;
+
+                slider_value.value = value;
+
+                // Shown as a truncated percentage: 0.756 gives "75".
+                setText(tex_value, ((int)(value * 100f)).ToString());
+
+                isRefreshingUI = false;
+            }
+        }
+    }
+}
