@@ -99,6 +99,7 @@ namespace Lormerex {
             Events.AddListener<Evt.AskReloadScene>(OnAskReLoadScene);
             Events.AddListener<Evt.AskNewPauseState>(OnAppPauseStateChanged);
             Events.AddListener<Evt.AskSwitchPauseState>(OnAskSwitchPauseState);
+            Events.AddListener<Evt.AskLoadSceneWithLoadingScreen>(OnAskLoadSceneWithLoadingScreen);
         }
 
         private void Update()

@@ -30,7 +30,7 @@ namespace Lormerex
 			}
 			setValue( f );
 			if( f >= 1){
-				OnTerminate();				
+				Terminate();				
 			}
 		}
 

@@ -1,8 +1,5 @@
-using Lormerex.AssetModel;
-using Lormerex.Core.EventManager;
 using LD38.Events;
 using LD38.Gameplays.HumanGame;
-using LormerexAPI;
 using UnityEngine;
 using UnityEngine.UI;
 

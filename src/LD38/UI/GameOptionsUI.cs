@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LD38.Events;
 using UnityEngine.UI;
-using LormerexAPI;
 
 namespace LD38.UI
 {

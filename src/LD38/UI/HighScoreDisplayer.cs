@@ -1,7 +1,5 @@
-using Lormerex.Core.EventManager;
 using UnityEngine;
 using UnityEngine.UI;
-using LormerexAPI;
 using Evt;
 using Lormerex;
 

@@ -31,3 +31,18 @@ namespace Lormerex.Evt
 	{
 	}
 }
+
+namespace Lormerex.Evt
+{
+	public class AskChangeScene : IEvent
+	{
+		public string newSceneName;
+		public AskChangeScene(string _newSceneName) { newSceneName = _newSceneName; }
+	}
+
+	public class AskLoadSceneWithLoadingScreen : IEvent
+	{
+		public string newSceneName;
+		public AskLoadSceneWithLoadingScreen(string _newSceneName) { newSceneName = _newSceneName; }
+	}
+}

@@ -4,7 +4,6 @@ using System;
 using RSG;
 using Lormerex.Core;
 using Lormerex.UI.Evt;
-using Lormerex.Core.Signals;
 
 namespace Lormerex.UI
 {

@@ -1,9 +1,57 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Lormerex.UI
 {
+    /// <summary>
+    /// Keeps the active panels and shows or hides them by type on the UI events.
+    /// </summary>
+    public class UIManager : MonoBehaviour
+    {
+        List<UIPanel> panels = new List<UIPanel>();
+
+        public void registerPanel(UIPanel panel)
+        {
+            if (!panels.Contains(panel)) panels.Add(panel);
+        }
+
+        public void unregisterPanel(UIPanel panel)
+        {
+            panels.Remove(panel);
+        }
+
+        void OnEnable()
+        {
+            App.get.Events.AddListener<Evt.SetPanelVisible>(onSetPanelVisible);
+            App.get.Events.AddListener<Evt.SetMenuVisible>(onSetMenuVisible);
+            App.get.Events.AddListener<Evt.SetOptionsMenuVisible>(onSetOptionsMenuVisible);
+            App.get.Events.AddListener<Evt.SetMenuVisibleSwitch>(onSetMenuVisibleSwitch);
+        }
+
+        void OnDisable()
+        {
+            App.get.Events.RemoveListener<Evt.SetPanelVisible>(onSetPanelVisible);
+            App.get.Events.RemoveListener<Evt.SetMenuVisible>(onSetMenuVisible);
+            App.get.Events.RemoveListener<Evt.SetOptionsMenuVisible>(onSetOptionsMenuVisible);
+            App.get.Events.RemoveListener<Evt.SetMenuVisibleSwitch>(onSetMenuVisibleSwitch);
+        }
+
+        void setVisible(UIPanel.PANEL_TYPE type, bool? visible)
+        {
+            foreach (UIPanel panel in panels.ToArray())
+            {
+                if (panel.Type == type) panel.setVisibility(visible ?? !panel.isVisible());
+            }
+        }
+
+        void onSetPanelVisible(Evt.SetPanelVisible evt) { setVisible(evt.panelType, evt.isVisible); }
+        void onSetMenuVisible(Evt.SetMenuVisible evt) { setVisible(UIPanel.PANEL_TYPE.MENU, evt.isVisible); }
+        void onSetOptionsMenuVisible(Evt.SetOptionsMenuVisible evt) { setVisible(UIPanel.PANEL_TYPE.OPTIONS, evt.isVisible); }
+        void onSetMenuVisibleSwitch(Evt.SetMenuVisibleSwitch evt) { setVisible(UIPanel.PANEL_TYPE.MENU, null); }
+    }
+
     [Serializable]
     public class GuiView
     {

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Lormerex.UI
+{
+	[CreateAssetMenu]
+	public class UIStyle : ScriptableObject
+	{
+	}
+}

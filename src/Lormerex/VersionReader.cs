@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Lormerex
+{
+	public class VersionReader : MonoBehaviour
+	{
+		public string getVersionNumber()
+		{
+			return Application.version;
+		}
+	}
+}
