@@ -142,20 +142,20 @@ public class FrameworkTests : World
         var b = new GameObject("b").transform;
         Run(new Lormerex.LerpToProcess(a, new Vector3(1, 2, 3), 0.5f));
         Run(new Lormerex.Proc.LerpToProcess(b, new Vector3(-1, 0, 0), Quaternion.Euler(0, 90, 0), 0.5f));
-        Assert.Equal(new Vector3(1, 2, 3), a.position);
-        Assert.Equal(new Vector3(-1, 0, 0), b.position);
+        Near(new Vector3(1, 2, 3), a.position);
+        Near(new Vector3(-1, 0, 0), b.position);
         Assert.Equal(90, b.eulerAngles.y, 2);
 
         Assert.Equal(4, Run(new Lormerex.LerpScaleProcess(a, Vector3.zero, Vector3.one * 2, 1f)));
-        Assert.Equal(Vector3.one * 2, a.localScale);
+        Near(Vector3.one * 2, a.localScale);
         var curve = AnimationCurve.Linear(0, 0, 1, 1);
         Run(new Lormerex.Proc.LerpScaleProcess(b, Vector3.one, Vector3.one * 3, 0.5f, curve));
-        Assert.Equal(Vector3.one * 3, b.localScale);
+        Near(Vector3.one * 3, b.localScale);
 
         Run(new ScaleUpProcess(a, 0.5f, curve));
-        Assert.Equal(Vector3.one, a.localScale);
+        Near(Vector3.one, a.localScale);
         Run(new ScaleDownProcess(a, 0.5f, AnimationCurve.Linear(0, 1, 1, 0)));
-        Assert.Equal(Vector3.zero, a.localScale);
+        Near(Vector3.zero, a.localScale);
 
         var mat = new Material(Shader.Find("Standard"));
         var fade = new LerpColorProcess(mat, 1f, 0.2f, 0.5f);

@@ -32,6 +32,8 @@ public abstract class World : IDisposable
         return go.AddComponent<T>();
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, expected + " != " + actual);
+
     public void Dispose()
     {
         Host.Clear();

@@ -57,6 +57,7 @@ namespace Lormerex.Audio
 
 		void Awake()
 		{
+			ReadConfigFromFile(GlobalPath.Config+"audio");
 		}
 
 		void OnEnable()

@@ -62,6 +62,7 @@ namespace Lormerex.UI
 
         public void onFullscreenChange(bool val)
         {
+            Screen.fullScreen = val;
         }
     }
 }

@@ -28,11 +28,13 @@ namespace Lormerex.UI
         // options
         public void askSetOptions(bool active)
         {
+            LormerexAPI.Events.Trigger(new Evt.SetOptionsMenuVisible(active));
         }
 
         // loading screen
         public void askSetLoadingScreen(bool active, int percent = 0)
         {
+            LormerexAPI.Events.Trigger(new Evt.SetPanelVisible(UIPanel.PANEL_TYPE.LOADING, active));
         }
 
     }
