@@ -34,7 +34,7 @@ public abstract class World : IDisposable
 
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, expected + " != " + actual);
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Host.Clear();
         Application.logMessageReceived -= OnLog;
