@@ -95,6 +95,19 @@ public class GameTests : World
         Assert.Equal(3, hand.hapticPulseCount);
         Frames(3);
         Assert.Equal(4, hand.hapticPulseCount);
+
+        var laser = Add<LaserUiPointer>("laser", gun.gameObject);
+        laser.layerUI = 1 << 5;
+        laser.transform.forward = Vector3.right;
+        gun.pointerUi = laser;
+        var panel = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        panel.layer = 5;
+        panel.transform.position = new Vector3(3, 0, 0);
+        Frames(30);
+        Assert.Equal(4, hand.hapticPulseCount);
+        Object.Destroy(panel);
+        Frames(3);
+        Assert.Equal(5, hand.hapticPulseCount);
     }
 
     [Fact]
