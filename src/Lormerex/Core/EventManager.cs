@@ -11,25 +11,31 @@ namespace Lormerex.Core
 	{
 		public delegate void EventDelegate<T>(T e) where T : IEvent;
 
-		Dictionary<Type, List<Delegate>> listeners = new Dictionary<Type, List<Delegate>>();
+		class Listener
+		{
+			public Delegate original;
+			public Action<IEvent> call;
+		}
+
+		Dictionary<Type, List<Listener>> listeners = new Dictionary<Type, List<Listener>>();
 		List<IEvent> queue = new List<IEvent>();
 
 		public void AddListener<T>(EventDelegate<T> listener) where T : IEvent
 		{
-			if (!listeners.ContainsKey(typeof(T))) listeners[typeof(T)] = new List<Delegate>();
-			listeners[typeof(T)].Add(listener);
+			if (!listeners.ContainsKey(typeof(T))) listeners[typeof(T)] = new List<Listener>();
+			listeners[typeof(T)].Add(new Listener { original = listener, call = e => listener((T)e) });
 		}
 
 		public void RemoveListener<T>(EventDelegate<T> listener) where T : IEvent
 		{
-			if (listeners.ContainsKey(typeof(T))) listeners[typeof(T)].Remove(listener);
+			if (listeners.ContainsKey(typeof(T))) listeners[typeof(T)].RemoveAll(l => l.original.Equals(listener));
 		}
 
 		public void Trigger(IEvent evt)
 		{
-			List<Delegate> list;
+			List<Listener> list;
 			if (!listeners.TryGetValue(evt.GetType(), out list)) return;
-			foreach (Delegate d in list.ToArray()) d.DynamicInvoke(evt);
+			foreach (Listener l in list.ToArray()) l.call(evt);
 		}
 
 		public void Enqueue(IEvent evt)
