@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, VelocityChange }
 
     public struct LayerMask
     {
@@ -17,7 +17,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => Array.IndexOf(layerNames, name);
-        public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
     public class Collider : Component
@@ -25,7 +24,6 @@ namespace UnityEngine
         bool enabledValue = true;
         public bool enabled { get => enabledValue; set => enabledValue = value; }
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
     public class BoxCollider : Collider
@@ -81,7 +79,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
     }
 
     public struct ContactPoint
@@ -101,21 +98,13 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity;
-        public float mass = 1;
         internal readonly HashSet<BoxCollider> touching = new HashSet<BoxCollider>();
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                default: velocity += force / mass * Time.deltaTime; break;
-            }
+            velocity += mode == ForceMode.VelocityChange ? force : force * Time.deltaTime;
         }
     }
 

@@ -32,7 +32,6 @@ namespace UnityEngine
         Material materialValue;
         public bool enabled = true;
         public Material material { get => materialValue ??= new Material(Shader.Find("Standard")); set => materialValue = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -93,7 +92,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1, spatialBlend, reverbZoneMix = 1, minDistance = 1, maxDistance = 500;
-        public bool loop, playOnAwake = true;
+        public bool loop;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
         public int playCount;

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         List<UnityAction> Listeners => listeners ??= new List<UnityAction>();
         public void AddListener(UnityAction call) => Listeners.Add(call);
         public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
         public void Invoke() { foreach (var l in Listeners.ToList()) l(); }
     }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> Listeners => listeners ??= new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in Listeners.ToList()) l(arg); }
     }
 }
