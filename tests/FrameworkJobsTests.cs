@@ -119,11 +119,12 @@ public class FrameworkJobsTests : World
         Frames(1);
         Assert.False(menu.isVisible());
 
-        menu.gameObject.SetActive(true);
+        LormerexAPI.Events.Trigger(new SetMenuVisible(true));
+        Assert.True(menu.isVisible());
         LormerexAPI.Events.Trigger(new SetMenuVisibleSwitch());
         Assert.False(menu.isVisible());
-        LormerexAPI.Events.Trigger(new SetMenuVisible(true));
-        Assert.False(menu.isVisible());
+        LormerexAPI.Events.Trigger(new SetMenuVisibleSwitch());
+        Assert.True(menu.isVisible());
 
         Add<EventSystem>();
         var button = Add<Button>("back", options.gameObject);
@@ -135,6 +136,10 @@ public class FrameworkJobsTests : World
         Assert.True(loading.isVisible());
         hub.askSetLoadingScreen(false);
         Assert.False(loading.isVisible());
+        hub.askSetLoadingScreen(true);
+        Assert.True(loading.isVisible());
+        hub.askSetOptions(true);
+        Assert.True(options.isVisible());
 
         var loaded = new List<string>();
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (s, m) => loaded.Add(s.name);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Lormerex.UI
 {
     /// <summary>
-    /// Keeps the active panels and shows or hides them by type on the UI events.
+    /// Keeps the registered panels and shows or hides them by type on the UI events.
     /// </summary>
     public class UIManager : MonoBehaviour
     {

@@ -45,15 +45,15 @@ namespace Lormerex.UI
         }
 
         /// <summary>
-        /// Registered only while active; setVisibility(false) deactivates the object, so a hidden
-        /// panel drops out of the manager. Overrides must call base.
+        /// Registered from its first enable until it is destroyed, so a hidden panel can be shown
+        /// again. Overrides must call base.
         /// </summary>
         public virtual void OnEnable()
         {
             LormerexAPI.UIManager.registerPanel(this);
         }
 
-        public virtual void OnDisable()
+        public virtual void OnDestroy()
         {
             LormerexAPI.UIManager.unregisterPanel(this);
         }
