@@ -176,14 +176,23 @@ public class FrameworkTests : World
     }
 
     [Fact]
-    public void Translate_GivesUnknownIdsBackAndKeepsSetTexts()
+    public void Translate_GivesUnknownIdsBackAndKeepsTextsSetBeforeAnyLookup()
     {
-        Assert.Equal("menu.unknown", LormerexAPI.Translate("menu.unknown"));
+        Restart();
         LanguageManager.setTraduction("menu.play", "Jouer");
+        Assert.Equal("Jouer", LormerexAPI.Translate("menu.play"));
+        Assert.Equal("menu.unknown", LormerexAPI.Translate("menu.unknown"));
+        Restart();
+        Assert.Equal("Jouer", LormerexAPI.Translate("menu.play"));
         Lang.LanguageManager.LoadLanguageFile(Lang.Language.English);
         Assert.Equal("menu.play", LormerexAPI.Translate("menu.play"));
-        Lang.LanguageManager.LoadLanguageFile(LanguageManager.defaultLanguage);
-        Assert.Equal("Jouer", LormerexAPI.Translate("menu.play"));
+    }
+
+    /// <summary>What a new run starts from: no language loaded yet, and an empty table.</summary>
+    static void Restart()
+    {
+        typeof(LanguageManager).GetField("isInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        Lang.LanguageManager.LoadLanguageFile(Lang.Language.English);
     }
 
     [Fact]

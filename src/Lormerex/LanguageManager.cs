@@ -25,12 +25,14 @@ namespace Lormerex{
 		}
 
 		/// <summary>
-		/// Saves the current language file on every call. A null argument is ignored, and this
-		/// never triggers init.
+		/// Saves the current language file on every call. A null argument is ignored.
 		/// </summary>
 		public static void setTraduction(string input, string traduction) {
 			if (input == null || traduction == null) {
 				return;
+			}
+			if (!isInit) {
+				init ();
 			}
 			Lang.LanguageManager.Set (input, traduction);
 			Lang.LanguageManager.SaveLanguageFile (Lang.LanguageManager.CurrentLanguage);
