@@ -60,8 +60,8 @@ public class BloodCellPointer : MonoBehaviour {
         // Converts microseconds to seconds; 1000 µs is 0.001 s, which gives a frequency of 1000
         // Hz.
         float seconds = ((float)microSecondsDuration) / 1000000f;
-        // Always vibrates the right hand, whatever hand holds the pointer.
-        hapticAction.Execute(0, seconds, 1.0f / seconds, 1.0f, SteamVR_Input_Sources.RightHand);
+        // Vibrates the hand that holds the pointer.
+        hapticAction.Execute(0, seconds, 1.0f / seconds, 1.0f, interactable.attachedToHand.handType);
     }
 
     void Start() {

@@ -118,19 +118,19 @@ public class GameTests : World
         pointer.shootPos = pointer.transform;
         pointer.cellPointer = new GameObject("beam", typeof(LineRenderer));
         pointer.config.reloadTime = 0.5f;
-        Holding(pointer.gameObject);
+        Holding(pointer.gameObject, SteamVR_Input_Sources.LeftHand);
         var cell = Cell(new Vector3(0, 0, 5));
         Frames(1);
         var line = pointer.cellPointer.GetComponent<LineRenderer>();
         Assert.Equal(pointer.colorFocus, line.startColor);
 
         var throttle = SteamVR_Input.GetAction<SteamVR_Action_Single>("buggy", "Throttle");
-        throttle.SetAxis(SteamVR_Input_Sources.RightHand, 1);
+        throttle.SetAxis(SteamVR_Input_Sources.LeftHand, 1);
         Frames(2);
-        throttle.SetAxis(SteamVR_Input_Sources.RightHand, 0);
+        throttle.SetAxis(SteamVR_Input_Sources.LeftHand, 0);
         Assert.False(cell);
         Assert.Equal(1, view.humanView.scores.combo);
-        Assert.Equal(SteamVR_Input_Sources.RightHand, pointer.hapticAction.lastPulse.Value.source);
+        Assert.Equal(SteamVR_Input_Sources.LeftHand, pointer.hapticAction.lastPulse.Value.source);
         Assert.Equal(pointer.colorEmpty, line.startColor);
         Assert.True(pointer.state.isEmpty());
         Frames(6);
@@ -251,12 +251,13 @@ public class GameTests : World
         return ui;
     }
 
-    static Gameplay Stage(string title, string musicTitle = "")
+    /// <summary>A stage; with no music title given, the title is never set, as in a new asset.</summary>
+    static Gameplay Stage(string title, string musicTitle = null)
     {
         var stage = ScriptableObject.CreateInstance<Gameplay>();
         stage.title = title;
         stage.description = title + " level";
-        stage.musicTitle = musicTitle;
+        if (musicTitle != null) stage.musicTitle = musicTitle;
         stage.music = AudioClip.Create(title + " song", 1000, 1, 1000, false);
         return stage;
     }
