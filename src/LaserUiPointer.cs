@@ -131,9 +131,8 @@ public class LaserUiPointer : MonoBehaviour {
 
         Ray raycast = new Ray(transform.position, transform.forward);
         RaycastHit hit;
-        // The mask is passed where Raycast expects a distance, so this call casts against all
-        // layers; the layer check below filters the hits.
-        bool bHit = Physics.Raycast(raycast, out hit, (int)layerUI);
+        // Casts against the UI layer only, up to the beam's length.
+        bool bHit = Physics.Raycast(raycast, out hit, dist, (int)layerUI);
 
         // Leaving a target or hitting nothing raises PointerOut before any new PointerIn.
         if (this.previousContact && this.previousContact != hit.transform) {

@@ -48,7 +48,11 @@ public class VrTests : World
         Frames(1);
         Assert.False(laser.isInUiContact());
         Assert.Equal(100f, laser.pointer.transform.localScale.z);
-        Assert.Equal(new[] { "in Cube", "click Cube", "out Cube" }, heard);
+        GameObject.CreatePrimitive(PrimitiveType.Cube).transform.position = new Vector3(10, 0, 0);
+        UiItem<Button>(new Vector3(40, 0, 0)).name = "far";
+        Frames(1);
+        Assert.Equal(39.5f, laser.pointer.transform.localScale.z, 3);
+        Assert.Equal(new[] { "in Cube", "click Cube", "out Cube", "in far" }, heard);
     }
 
     [Fact]
