@@ -66,6 +66,15 @@ public class FrameworkJobsTests : World
         Frames(120);
         Assert.Equal(other, music.clip);
 
+        LormerexAPI.Events.Trigger(new PlayMusic(song, 1f));
+        Frames(2);
+        app.gameObject.SetActive(false);
+        app.gameObject.SetActive(true);
+        LormerexAPI.Events.Trigger(new PlayMusic(later, 0));
+        Frames(3);
+        Assert.Equal(later, music.clip);
+        Assert.Equal(0.5f, music.volume);
+
         app.Audio.enabled = false;
         Object.Destroy(app.gameObject);
         Frames(1);
@@ -225,6 +234,13 @@ public class FrameworkJobsTests : World
         d.enqueueMessage = false;
         LormerexAPI.Events.Trigger(new GameMessage("now"));
         Assert.Equal("now", d.view.tex_message.text);
+
+        d.enqueueMessage = true;
+        LormerexAPI.Events.Trigger(new GameMessage("after"));
+        go.SetActive(false);
+        go.SetActive(true);
+        Assert.True(d.root.activeSelf);
+        Assert.Equal("after", d.view.tex_message.text);
     }
 
     [Fact]

@@ -83,6 +83,10 @@ namespace Lormerex.Audio
 			App.get.Events.RemoveListener<Evt.SwitchMusic>( onSwitchMusic );
 			App.get.Events.RemoveListener<Evt.SetMusicVolume>( onSetMusicVolume );
 			App.get.Events.RemoveListener<Evt.SetSoundVolume>( onSetSoundVolume );
+
+			// Deactivating the object stops the fade coroutine, so its handle goes with it.
+			if(!gameObject.activeInHierarchy)
+				musicRoutine = null;
 		}
 		#endregion
 
@@ -304,9 +308,9 @@ namespace Lormerex.Audio
 		{
 			WaitForEndOfFrame wait = new WaitForEndOfFrame();
 			// Volume changes by 1/timeTransition per second; 10 seconds gives 0.1 per second, so a
-			// full fade from 1 to 0 takes 10 seconds. Zero or a negative value falls back to 0.001
-			// per second.
-			float delta = (timeTransition>0) ? 1f/timeTransition : 0.001f;
+			// full fade from 1 to 0 takes 10 seconds. Zero or a negative value falls back to 1000
+			// per second, a switch within a frame each way.
+			float delta = (timeTransition>0) ? 1f/timeTransition : 1000f;
 
 			// Fades the current volume down to zero, one step per frame.
 			for(float f=musicSource.volume;f > 0;)

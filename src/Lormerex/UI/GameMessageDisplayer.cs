@@ -41,9 +41,9 @@ namespace Lormerex.UI
 		void OnEnable () {
 			App.get.Events.AddListener<GameMessage>( onGameMessage );
 			// The routine is restarted on every enable, paired with StopAllCoroutines in
-			// OnDisable.
-			StartCoroutine( processRoutine() );
+			// OnDisable. Hiding comes first, since the routine shows a waiting message at once.
 			stopShowingCurrentMessage();
+			StartCoroutine( processRoutine() );
 		}
 
 		void OnDisable () {
