@@ -36,6 +36,15 @@ namespace Lormerex {
 			this.setLighted (true);
 		}
 		/// <summary>
+		/// Reopens the port that OnDisable closed, once Start has opened it, and powers the strip on.
+		/// </summary>
+		void OnEnable() {
+			if (this.isOpen && !this._serialPort.IsOpen) {
+				this._serialPort.Open();
+				this.setLighted (true);
+			}
+		}
+		/// <summary>
 		/// Powers the strip off before closing, since the port must still be open for the power
 		/// character to go out.
 		/// </summary>

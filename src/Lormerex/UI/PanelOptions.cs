@@ -18,7 +18,7 @@ namespace Lormerex.UI
             // Fetched on each enable so that refresh reads the audio manager current at that time.
             audioMgr = LormerexAPI.Audio;
 
-            // Each call adds one more forwarding listener on the Unity slider.
+            // Forwards the Unity slider's changes, once however often the panel is enabled.
             sliderSoundVolume.registerCallback();
             // Assignment replaces any earlier handler, so only this panel's method receives
             // changes.

@@ -156,9 +156,9 @@ namespace Lormerex.UI
         {
             if (slider_value != null)
             {
-                // Each call adds another listener, so calling it twice forwards every change
-                // twice.
-                slider_value.onValueChanged.AddListener((x) => guiValueChanged(x));
+                // Removed first, so calling it again still forwards every change once.
+                slider_value.onValueChanged.RemoveListener(guiValueChanged);
+                slider_value.onValueChanged.AddListener(guiValueChanged);
             }
         }
 

@@ -63,8 +63,7 @@ namespace Lormerex.UI
             // Activate first: an inactive object cannot take the selection.
             gameObject.SetActive(isVisible);
 
-            // This also runs when hiding.
-            if (objectSelectedAtOpen != null)
+            if (isVisible && objectSelectedAtOpen != null)
             {
                 Selectable sle = objectSelectedAtOpen.GetComponent<Selectable>();
                 if (sle != null)
