@@ -16,6 +16,11 @@ public class LaserUiPointerInjecter : MonoBehaviour {
         laserPointer.PointerClick += new LaserUiPointer.PointerEventHandler(PointerClick);
 
     }
+    private void OnDisable() {
+        laserPointer.PointerIn -= new LaserUiPointer.PointerEventHandler(HandlePointerIn);
+        laserPointer.PointerOut -= new LaserUiPointer.PointerEventHandler(HandlePointerOut);
+        laserPointer.PointerClick -= new LaserUiPointer.PointerEventHandler(PointerClick);
+    }
     public void PointerClick(object sender, LaserUiPointer.LaserUiPointerEventArgs e) {
         // Submits only while something is selected, which HandlePointerIn arranges for buttons and
         // toggles.

@@ -16,6 +16,13 @@ public class VruiPointer : MonoBehaviour
 		laserPointer.PointerClick += PointerClick;
 	}
 
+	private void OnDisable()
+	{
+		laserPointer.PointerIn -= HandlePointerIn;
+		laserPointer.PointerOut -= HandlePointerOut;
+		laserPointer.PointerClick -= PointerClick;
+	}
+
 
 
 	/// <summary>

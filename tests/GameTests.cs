@@ -231,6 +231,13 @@ public class GameTests : World
         Frames(1);
         Assert.Equal("main(Clone)", right.attachedObjects.Single().name);
 
+        var gun = right.attachedObjects.Single();
+        Object.Destroy(left.gameObject);
+        Frames(1);
+        LormerexAPI.Events.Trigger(new MainHandChanged());
+        Frames(1);
+        Assert.NotSame(gun, right.attachedObjects.Single());
+
         Object.Destroy(view.gameObject);
         Frames(1);
         var options = Add<GameView>().gameOptions;

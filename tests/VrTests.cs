@@ -66,6 +66,8 @@ public class VrTests : World
         button.onClick.AddListener(() => clicks++);
         Frames(2);
         Assert.Same(button.gameObject, EventSystem.current.currentSelectedGameObject);
+        injecter.enabled = false;
+        injecter.enabled = true;
         Click();
         Assert.Equal(1, clicks);
         button.transform.position = new Vector3(0, 5, 5);
@@ -92,6 +94,8 @@ public class VrTests : World
         button.onClick.AddListener(() => clicks++);
         Frames(1);
         Assert.Same(button.gameObject, EventSystem.current.currentSelectedGameObject);
+        vrui.enabled = false;
+        vrui.enabled = true;
         Click();
         Assert.Equal(1, clicks);
         vrui.transform.forward = Vector3.up;

@@ -21,6 +21,10 @@ namespace LD38 {
             selectPrefab();
         }
 
+        private void OnDestroy() {
+            LormerexAPI.Events.RemoveListener<MainHandChanged>(onMainHandChanged);
+        }
+
         private void selectPrefab() {
             // Any other hand type leaves itemPrefab unchanged.
             if (hand.handType == SteamVR_Input_Sources.LeftHand) {
