@@ -85,10 +85,17 @@ public class Gun : MonoBehaviour {
 
         if (this.visorCamera != null && this.visorSprite != null) {
             // Renders the visor camera into a 256×256 texture shown on the visor sprite.
-            RenderTexture rt = new RenderTexture(256, 256, 8);
-            this.visorCamera.targetTexture = rt;
-            visorSprite.material.mainTexture = rt;
+            visorTexture = new RenderTexture(256, 256, 8);
+            this.visorCamera.targetTexture = visorTexture;
+            visorSprite.material.mainTexture = visorTexture;
         }
+    }
+
+    RenderTexture visorTexture;
+
+    void OnDestroy() {
+        // The visor texture is freed with the gun.
+        if (visorTexture != null) Destroy(visorTexture);
     }
 
     Vector3 oldPosition;

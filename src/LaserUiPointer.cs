@@ -164,8 +164,10 @@ public class LaserUiPointer : MonoBehaviour {
         }
 
         if (interactWithUI != null) {
-            this.pointer.transform.localScale = new Vector3(this.thickness * 5f, this.thickness * 5f, dist);
-            this.pointer.GetComponent<MeshRenderer>().material.color = this.clickColor;
+            // Thick and in the click colour only while the trigger is held.
+            bool held = interactWithUI.GetState(inputSource);
+            this.pointer.transform.localScale = new Vector3(this.thickness * (held ? 5f : 1f), this.thickness * (held ? 5f : 1f), dist);
+            this.pointer.GetComponent<MeshRenderer>().material.color = held ? this.clickColor : this.color;
             // Clicks fire on trigger release, not on press.
             if (bHit && interactWithUI.GetStateUp(inputSource)) {
                 LaserUiPointerEventArgs argsClick = new LaserUiPointerEventArgs();
