@@ -59,7 +59,7 @@ public class BloodCellPointer : MonoBehaviour {
     public void TriggerHapticPulse(ushort microSecondsDuration) {
         // Converts microseconds to seconds; 1000 µs is 0.001 s, which gives a frequency of 1000
         // Hz.
-        float seconds = ((float)microSecondsDuration) / 1000000f;
+        float seconds = microSecondsDuration / 1000000f;
         // Vibrates the hand that holds the pointer.
         hapticAction.Execute(0, seconds, 1.0f / seconds, 1.0f, interactable.attachedToHand.handType);
     }
@@ -119,7 +119,7 @@ public class BloodCellPointer : MonoBehaviour {
         Ray ray = new Ray(shootPos.position, shootPos.forward);
 
         // Only colliders on the blood-part mask within 1000 units are considered.
-        if (Physics.Raycast(ray, out hit, 1000.0f, (int)GameView.Instance.humanView.maskBloodPart)) {
+        if (Physics.Raycast(ray, out hit, 1000.0f, GameView.Instance.humanView.maskBloodPart)) {
             BloodPart p = hit.collider.GetComponent<BloodPart>();
             if (p != null) {
                 return p;

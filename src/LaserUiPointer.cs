@@ -132,7 +132,7 @@ public class LaserUiPointer : MonoBehaviour {
         Ray raycast = new Ray(transform.position, transform.forward);
         RaycastHit hit;
         // Casts against the UI layer only, up to the beam's length.
-        bool bHit = Physics.Raycast(raycast, out hit, dist, (int)layerUI);
+        bool bHit = Physics.Raycast(raycast, out hit, dist, layerUI);
 
         // Leaving a target or hitting nothing raises PointerOut before any new PointerIn.
         if (this.previousContact && this.previousContact != hit.transform) {

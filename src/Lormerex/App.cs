@@ -38,7 +38,7 @@ namespace Lormerex {
                     GameObject obj = new GameObject("App");
                     // The new component's Awake runs inside AddComponent, so managers exist before
                     // this getter returns.
-                    s_instance = (App)obj.AddComponent<App>();
+                    s_instance = obj.AddComponent<App>();
                 }
 
                 return s_instance;
