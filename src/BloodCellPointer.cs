@@ -93,8 +93,7 @@ public class BloodCellPointer : MonoBehaviour {
             BloodPart collidedBloodPart = detectCellCollision();
             colorizePointer(collidedBloodPart == null);
 
-            SteamVR_Input_Sources handter = interactable.attachedToHand.handType;
-            float value = actionShoot.GetAxis(handter);
+            float value = actionShoot.GetAxis(interactable.attachedToHand.handType);
             // The throttle axis must be fully pressed (1.0); partial pulls do nothing.
             if (value >= 1.0f && collidedBloodPart != null && isInUiZone && canShoot) {
                 doShoot(collidedBloodPart);

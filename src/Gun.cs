@@ -133,8 +133,7 @@ public class Gun : MonoBehaviour {
 
             // The holding hand is cached for haptics in doShoot.
             hand = interactable.attachedToHand;
-            bool state = actionShoot.GetState(hand.handType);
-            if (state) {
+            if (actionShoot.GetState(hand.handType)) {
                 doShoot();
             }
         }
