@@ -72,7 +72,7 @@ namespace Lormerex {
 		/// </summary>
 		void setLighted(bool n) {
 			if (this.isLighted != n) {
-				this.sendChar ('p');
+				this.sendChar (CHAR_POWER);
 			} 
 			this.isLighted = n;
 		}
